@@ -167,7 +167,7 @@ public class MainGame : MonoBehaviour
         else
         {
             if (baseClicked.baseTeam == Team.None &&
-                    player.selectedBase.selectState == SelectState.Unselected)
+                    player.selectedBase.selectState == BaseSelectState.Deselected)
             {
                 if (player.selectedBase != null)
                     player.selectedBase.DeselectUnits();

@@ -177,6 +177,12 @@ public class UIAnimation : MonoBehaviour
     public void InitializeUI(BoxCollider myColl)
     {
 
+        // Undoes PauseAnimation: time runs again and the pause button can be tapped again.
+        Time.timeScale = 1;
+        pauseButton.SetActive(true);
+        pauseBtnCollider.enabled = true;
+        myColl.enabled = true;
+
         DOTween.Kill(overlay);
         DOTween.Kill(greenHouse.transform);
         DOTween.Kill(redHouse.transform);

@@ -1,0 +1,87 @@
+// Stand-in for the Google Play Games plugin: Activate makes the platform Social.Active; the local
+// user signs in, and the best score per leaderboard is kept in Scores and printed by the UI.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using GooglePlayGames.BasicApi;
+
+namespace GooglePlayGames.BasicApi {
+
+	public class PlayGamesClientConfiguration {
+
+		public class Builder {
+			public PlayGamesClientConfiguration Build() {
+				return new PlayGamesClientConfiguration();
+			}
+		}
+	}
+}
+
+namespace GooglePlayGames {
+
+	public class PlayGamesLocalUser : ILocalUser {
+
+		public bool authenticated { get; private set; }
+
+		public void Authenticate(Action<bool> callback) {
+			authenticated = true;
+			callback(true);
+		}
+	}
+
+	public class PlayGamesPlatform : ISocialPlatform {
+
+		public static PlayGamesPlatform Instance { get; private set; }
+
+		readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
+
+		public string DefaultLeaderboardForUI { get; private set; }
+
+		PlayGamesPlatform() { }
+
+		// Best reported score per leaderboard id.
+		public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
+
+		public static void InitializeInstance(PlayGamesClientConfiguration configuration) {
+			if (Instance == null) {
+				Instance = new PlayGamesPlatform();
+			}
+		}
+
+		public static PlayGamesPlatform Activate() {
+			if (Instance == null) {
+				Instance = new PlayGamesPlatform();
+			}
+			Social.Active = Instance;
+			return Instance;
+		}
+
+		public ILocalUser localUser {
+			get { return user; }
+		}
+
+		public void SetDefaultLeaderboardForUI(string leaderboardId) {
+			DefaultLeaderboardForUI = leaderboardId;
+		}
+
+		public void ReportScore(long score, string board, Action<bool> callback) {
+			if (!user.authenticated) {
+				callback(false);
+				return;
+			}
+			long best;
+			if (!Scores.TryGetValue(board, out best) || score > best) {
+				Scores[board] = score;
+			}
+			callback(true);
+		}
+
+		public void ShowLeaderboardUI() {
+			Console.WriteLine("Play Games leaderboards (default " + DefaultLeaderboardForUI + "):");
+			foreach (KeyValuePair<string, long> entry in Scores) {
+				Console.WriteLine("  " + entry.Key + ": " + entry.Value);
+			}
+		}
+	}
+}
