@@ -93,20 +93,25 @@ namespace UnityEngine
             if (dt <= 0)
                 return;
             List<Collider> colliders = Colliders();
-            foreach (Rigidbody body in Engine.objects.Where(go => go.activeInHierarchy).Select(go => go.GetComponent<Rigidbody>()).Where(b => b != null && !b.isKinematic).ToList())
+            foreach (Rigidbody body in colliders.Select(c => c.GetComponent<Rigidbody>()).Where(b => b != null && !b.isKinematic).Distinct().ToList())
                 Fall(body, colliders, dt);
 
+            // Only what lies within reach of a trigger is checked against each trigger.
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            Dictionary<Collider, (Vector3, Vector3)> bounds = new Dictionary<Collider, (Vector3, Vector3)>();
-            foreach (Collider c in colliders)
+            List<Collider> triggers = colliders.Where(c => c.isTrigger).ToList();
+            if (triggers.Count == 0)
+                return;
+            (Vector3 min, Vector3 max)[] reach = triggers.Select(Bounds).ToArray();
+            (Vector3, Vector3) all = (reach.Aggregate(reach[0].min, (m, b) => Min(m, b.min)), reach.Aggregate(reach[0].max, (m, b) => Max(m, b.max)));
+            foreach (Collider other in colliders)
             {
-                c.GetBounds(out Vector3 min, out Vector3 max);
-                bounds[c] = (min, max);
+                (Vector3, Vector3) bounds = Bounds(other);
+                if (!Overlap(all, bounds))
+                    continue;
+                for (int i = 0; i < triggers.Count; i++)
+                    if (!ReferenceEquals(other.gameObject, triggers[i].gameObject) && Overlap(reach[i], bounds))
+                        now.Add(triggers[i].id < other.id ? (triggers[i], other) : (other, triggers[i]));
             }
-            foreach (Collider trigger in colliders.Where(c => c.isTrigger))
-                foreach (Collider other in colliders)
-                    if (!ReferenceEquals(other.gameObject, trigger.gameObject) && Overlap(bounds[trigger], bounds[other]))
-                        now.Add(trigger.id < other.id ? (trigger, other) : (other, trigger));
             foreach ((Collider a, Collider b) in now)
             {
                 if (overlapping.Contains((a, b)))
@@ -151,6 +156,10 @@ namespace UnityEngine
             c.GetBounds(out Vector3 min, out Vector3 max);
             return (min, max);
         }
+
+        private static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+
+        private static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
         private static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
