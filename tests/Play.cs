@@ -33,10 +33,35 @@ public abstract class Play : IDisposable
     }
 
     /// <summary>Starts and plays the first map until the bases are handed out.</summary>
-    protected void StartMatch(string device = "Generic Android", int seed = 1, string prefs = "")
+    protected void StartMatch(string device = "Generic Android", int seed = 1, string prefs = "", bool record = false)
     {
         Start(device, seed, prefs);
+        if (record)
+            Do("click MainMenu/RecordButton");
         Do("click Grassland", "wait 0.04");
+    }
+
+    /// <summary>
+    /// Ends the round: every base but a neutral neighbour of the player's start base is handed out
+    /// (three more to the player for a win), that neighbour gets nine of the player's units, and the
+    /// player's next arrival there takes it.
+    /// </summary>
+    protected static void PlayToEnd(bool playerWins)
+    {
+        Base home = StartBase(Team.Player1);
+        Base last = home.AdjecentBaseList.First(b => b.baseTeam == Team.None);
+        last.baseType = BaseType.Cost10;
+        int more = playerWins ? 3 : 0;
+        foreach (Base b in Bases.Where(b => b.baseTeam == Team.None && b != last))
+            b.baseTeam = more-- > 0 ? Team.Player1 : Team.Player2;
+        foreach (Unit u in last.unitsInBase.ToArray())
+            last.RemoveUnitFromBase(u);
+        for (int i = 0; i < 9; i++)
+            last.AddUnitToBase(Team.Player1);
+        Do("wait 1.1");
+        Click(home);
+        Click(last);
+        Do("wait 2.5");
     }
 
     protected static void Do(params string[] commands)
