@@ -18,7 +18,7 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".basecapture-prefs");
+        string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".playerprefs");
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             switch (args[i])

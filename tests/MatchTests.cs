@@ -7,6 +7,20 @@ public class MatchTests : Play
 {
     private static int Units(Base mBase, Team team) { return mBase.unitsInBase.Count(u => u.UnitTeam == team); }
 
+    /// <summary>Sends all of the start base to its first neutral neighbour; the drops land a quarter of
+    /// the way from that base to its last other neighbour.</summary>
+    private (Base, Base, Base) SendFirstMove(int seed)
+    {
+        StartMatch(seed: seed);
+        Do("wait 5.1");
+        Base home = StartBase(Team.Player1);
+        Base target = home.AdjecentBaseList.First(b => b.baseTeam == Team.None);
+        Click(home);
+        Click(home);
+        Click(target);
+        return (home, target, target.AdjecentBaseList.Last(b => b != home));
+    }
+
     [Fact]
     public void ARoundStartsWithTwoStartBasesAndTheBasesGrowToFive()
     {
@@ -30,13 +44,8 @@ public class MatchTests : Play
     [Fact]
     public void SentUnitsCancelNeutralUnitsThenTakeACost10BaseAtTen()
     {
-        StartMatch();
-        Do("wait 5.1");
-        Base home = StartBase(Team.Player1);
-        Base target = home.AdjecentBaseList.First(b => b.baseType == BaseType.Cost10 && b.baseTeam == Team.None);
-        Click(home);
-        Click(home);
-        Click(target);
+        (Base home, Base target, Base next) = SendFirstMove(1);
+        Assert.Equal(BaseType.Cost10, target.baseType);
         Assert.Equal(5, MainGame.instance.units.Count(u => u.moveTweener != null));
 
         Do("wait 5");
@@ -63,13 +72,7 @@ public class MatchTests : Play
     [Fact]
     public void AfterAPlayersMoveTheComputersBombFallsHalfwayAndThrowsTheUnitsNearIt()
     {
-        StartMatch();
-        Do("wait 5.1");
-        Base home = StartBase(Team.Player1);
-        Base target = home.AdjecentBaseList.First(b => b.baseTeam == Team.None);
-        Click(home);
-        Click(home);
-        Click(target);
+        (Base home, Base target, Base next) = SendFirstMove(1);
         Do("wait 5");
         Click(home);
         Click(target);
@@ -106,24 +109,10 @@ public class MatchTests : Play
         Assert.Equal(new Vector3(10, -39, 10), bomb.transform.position);
     }
 
-    /// <summary>Sends all of the start base to its first neutral neighbour; the drops land a quarter of
-    /// the way from that base to its last other neighbour.</summary>
-    private (Base, Base) SendFirstMove(int seed)
-    {
-        StartMatch(seed: seed);
-        Do("wait 5.1");
-        Base home = StartBase(Team.Player1);
-        Base target = home.AdjecentBaseList.First(b => b.baseTeam == Team.None);
-        Click(home);
-        Click(home);
-        Click(target);
-        return (target, target.AdjecentBaseList.Last(b => b != home));
-    }
-
     [Fact]
     public void ASpeedDropLandsBeyondTheTargetAndSpeedsUpAUnitThatTouchesIt()
     {
-        (Base target, Base next) = SendFirstMove(3);
+        (Base home, Base target, Base next) = SendFirstMove(3);
         GameObject speed = Find("Speed0");
         Assert.True(speed.transform.Find("Parachute").gameObject.activeSelf);
         Do("wait 4");
@@ -145,7 +134,7 @@ public class MatchTests : Play
     [Fact]
     public void AnAddUnitsDropBringsFiveUnitsOfTheToucherToItsTarget()
     {
-        (Base target, Base next) = SendFirstMove(1);
+        (Base home, Base target, Base next) = SendFirstMove(1);
         GameObject drop = Find("AddUnits0");
         Do("wait 6");
         Assert.Equal(-38.9f, drop.transform.position.y, 1);

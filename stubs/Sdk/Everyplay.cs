@@ -10,7 +10,7 @@ public static class Everyplay {
 	static bool recording;
 	static bool paused;
 
-	public static bool DisableSingleCoreDevices { get; private set; }
+	static bool disableSingleCoreDevices;
 
 	// The metadata last given to SetMetadata.
 	public static Dictionary<string, object> Metadata { get; private set; } = new Dictionary<string, object>();
@@ -23,7 +23,7 @@ public static class Everyplay {
 	public static event Action<int, float> UploadDidProgress;
 
 	public static void SetDisableSingleCoreDevices(bool disable) {
-		DisableSingleCoreDevices = disable;
+		disableSingleCoreDevices = disable;
 	}
 
 	public static bool IsRecordingSupported() {

@@ -36,7 +36,7 @@ namespace GooglePlayGames {
 
 		readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
-		public string DefaultLeaderboardForUI { get; private set; }
+		string defaultLeaderboard;
 
 		PlayGamesPlatform() { }
 
@@ -62,14 +62,10 @@ namespace GooglePlayGames {
 		}
 
 		public void SetDefaultLeaderboardForUI(string leaderboardId) {
-			DefaultLeaderboardForUI = leaderboardId;
+			defaultLeaderboard = leaderboardId;
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback) {
-			if (!user.authenticated) {
-				callback(false);
-				return;
-			}
 			long best;
 			if (!Scores.TryGetValue(board, out best) || score > best) {
 				Scores[board] = score;
@@ -78,7 +74,7 @@ namespace GooglePlayGames {
 		}
 
 		public void ShowLeaderboardUI() {
-			Console.WriteLine("Play Games leaderboards (default " + DefaultLeaderboardForUI + "):");
+			Console.WriteLine("Play Games leaderboards (default " + defaultLeaderboard + "):");
 			foreach (KeyValuePair<string, long> entry in Scores) {
 				Console.WriteLine("  " + entry.Key + ": " + entry.Value);
 			}

@@ -115,8 +115,6 @@ namespace UnityEngine
 
         public Transform transform { get { return gameObject.transform; } }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         internal override bool IsDestroyed { get { return destroyed || gameObject.destroyed; } }
