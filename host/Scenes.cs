@@ -120,7 +120,7 @@ public static class Scenes
         Unit unitScript = unit.AddComponent<Unit>();
         unit.AddComponent<LookAt>();
         unit.AddComponent<BoxCollider>();
-        foreach (string team in new[] { "Player1", "Player2", "None" })
+        foreach (string team in new[] { "Player1Mesh", "Player2Mesh", "NeutralMesh" })
             unitScript.teamMeshes.Add(Make(team, unit.transform, Vector3.zero).AddComponent<MeshRenderer>());
         Engine.MakePrefab(unit);
 

@@ -99,13 +99,18 @@ public class Unit : MonoBehaviour
 
     /// <summary>
     /// Puts the unit back in the pool: out of its base's list, unused, at the pool's place, without
-    /// the Rigidbody a bomb gave it and with LookAt on again.
+    /// the Rigidbody a bomb gave it and with LookAt on again. The last unit of a transfer taken off on
+    /// its way frees the target, as its arrival would.
     /// </summary>
     public void DeactivateUnit()
     {
         if (unitBase != null && unitBase.unitsInBase.Contains(this))
         {
             unitBase.unitsInBase.Remove(this);
+        }
+        if (moveTweener != null && iAmLastUnit)
+        {
+            isNewBase.UnlockBase();
         }
         isUsed = false;
         moveTweener.Kill(false);

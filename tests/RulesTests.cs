@@ -55,6 +55,13 @@ public class RulesTests : Play
         Assert.Equal(2, Moving());
         Do("wait 2.5");
         Assert.False(target.GetBaseLockStatus());
+
+        Base other = home.AdjecentBaseList.Last();
+        home.SelectUnits();
+        home.MoveUnits(other);
+        Assert.True(other.GetBaseLockStatus());
+        home.RemoveUnitFromBase(home.unitsInBase.Last(u => u.moveTweener != null));
+        Assert.False(other.GetBaseLockStatus());
     }
 
     [Fact]
