@@ -53,7 +53,7 @@ public static class Scenes
     {
         GameObject camera = MakeCamera(new Vector3(0, 50, 0));
         MapScroller scroller = camera.AddComponent<MapScroller>();
-        // One pixel of a drag moves the view one pixel's width of ground.
+        // One pixel of a drag moves the view one pixel's width of ground (60 units over 480 pixels).
         scroller.scrollSpeed = 0.125f;
         scroller.globalLight = Make("Light", null, new Vector3(0, 80, 0)).AddComponent<Light>();
         foreach (string part in new[] { "Ground", "Mountains", "Trees" })

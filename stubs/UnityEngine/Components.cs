@@ -37,14 +37,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A camera that looks straight down on a screen of 800 by 480 pixels, (0, 0) at the bottom left;
-    /// orthographicSize is half the screen's height in world units.
+    /// A camera that looks straight down on a screen of 800 by 480 pixels, (0, 0) at the bottom left,
+    /// that shows 60 world units from bottom to top.
     /// </summary>
     public sealed class Camera : Behaviour
     {
-        public const int pixelWidth = 800;
-        public const int pixelHeight = 480;
-        public float orthographicSize = 30;
+        private const int pixelWidth = 800;
+        private const int pixelHeight = 480;
+        private const float unit = 60f / pixelHeight;
 
         /// <summary>The enabled camera on the active object tagged "MainCamera".</summary>
         public static Camera main
@@ -60,7 +60,6 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            float unit = orthographicSize * 2 / pixelHeight;
             Vector3 offset = new Vector3((position.x - pixelWidth / 2) * unit, 0, (position.y - pixelHeight / 2) * unit);
             return new Ray(transform.position + offset, new Vector3(0, -1, 0));
         }

@@ -7,17 +7,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Behaviour
+    public abstract class Collider : Behaviour
     {
         private static int count;
         [NonSerialized] internal readonly int id = ++count;
 
         public bool isTrigger;
 
-        internal virtual void GetBounds(out Vector3 min, out Vector3 max)
-        {
-            min = max = transform.position;
-        }
+        internal abstract void GetBounds(out Vector3 min, out Vector3 max);
     }
 
     public sealed class BoxCollider : Collider
