@@ -39,6 +39,7 @@ public class MatchTests : Play
         Assert.DoesNotContain(MainGame.instance.units, u => u.UnitTeam == Team.Player2 && u.moveTweener != null);
         Do("wait 1.2");
         Assert.All(Bases.Where(b => b != Bases[4]), b => Assert.Equal(5, b.unitsInBase.Count));
+        Assert.Contains(MainGame.instance.units, u => u.UnitTeam == Team.Player2 && u.moveTweener != null);
     }
 
     [Fact]
