@@ -38,8 +38,6 @@ namespace GooglePlayGames {
 
 		string defaultLeaderboard;
 
-		PlayGamesPlatform() { }
-
 		// Best reported score per leaderboard id.
 		public readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
@@ -50,9 +48,6 @@ namespace GooglePlayGames {
 		}
 
 		public static PlayGamesPlatform Activate() {
-			if (Instance == null) {
-				Instance = new PlayGamesPlatform();
-			}
 			Social.Active = Instance;
 			return Instance;
 		}
