@@ -73,7 +73,7 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public static Color white { get { return new Color(1, 1, 1); } }
+        internal static Color white { get { return new Color(1, 1, 1); } }
 
         public override string ToString() { return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
     }
