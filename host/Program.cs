@@ -89,7 +89,8 @@ public static class Program
         return Engine.Objects.Where(go => Engine.Matches(go, path)).OrderBy(go => go.activeInHierarchy ? 0 : 1).FirstOrDefault();
     }
 
-    /// <summary>What the screen shows: texts, sprites, bases, buttons, the light and the map screen's textures.</summary>
+    /// <summary>What the screen shows: texts, sprites, bases, buttons, the light, the bombs and drops on the field,
+    /// the units on their way or thrown, the camera off its rest place and the map screen's textures.</summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
@@ -111,6 +112,21 @@ public static class Program
                 screen.AppendFormat("button {0}{1}\n", path, button.enabled ? string.Empty : " (off)");
             if (go.GetComponent<Light>() is Light light)
                 screen.AppendFormat("light {0}: {1}\n", path, light.color);
+        }
+        if (MainGame.instance != null)
+        {
+            // Unused bombs and drops are kept far off the ground (200 by 200 around the middle).
+            foreach (GameObject go in Engine.Objects.Where(go => (go.GetComponent<AudioSource>() != null || go.GetComponent<FallingGOHandler>() != null)
+                && Math.Abs(go.transform.position.x) < 100 && Math.Abs(go.transform.position.z) < 100))
+            {
+                Transform part = go.transform.Find("Explosion") ?? go.transform.Find("Parachute");
+                screen.AppendFormat("{0} {1} at {2}, {3} {4}\n", part.name == "Explosion" ? "bomb" : "drop", go.name, go.transform.position, part.name, part.gameObject.activeSelf ? "on" : "off");
+            }
+            foreach (IGrouping<string, Unit> units in MainGame.instance.units.Where(u => u.moveTweener != null || u.GetComponent<Rigidbody>() != null)
+                .GroupBy(u => u.GetComponent<Rigidbody>() != null ? "thrown: {0} " + u.UnitTeam : "moving: {0} " + u.UnitTeam + " to " + u.isNewBase.name))
+                screen.AppendFormat(units.Key + "\n", units.Count());
+            if (Camera.main.transform.position != Scenes.gameCamera)
+                screen.AppendFormat("camera at {0}\n", Camera.main.transform.position);
         }
         if (MapScroller.instance != null)
             foreach (Material material in MapScroller.instance.materials)

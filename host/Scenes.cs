@@ -8,6 +8,9 @@ public static class Scenes
     /// <summary>The maps on the map screen; each is also the name of its game scene.</summary>
     public static readonly string[] maps = { "Grassland", "Desert", "Snowfield" };
 
+    /// <summary>Where a game scene's camera rests, looking straight down.</summary>
+    public static readonly Vector3 gameCamera = new Vector3(0, 100, 0);
+
     private static readonly string[] baseMeshes =
     {
         "DefaultPlayer1", "DefaultOther", "Cost10Player1", "Cost10Player2", "Cost10Neutral", "Cost15Player1", "Cost15Player2", "Cost15Neutral"
@@ -53,8 +56,9 @@ public static class Scenes
     {
         GameObject camera = MakeCamera(new Vector3(0, 50, 0));
         MapScroller scroller = camera.AddComponent<MapScroller>();
-        // One pixel of a drag moves the view one pixel's width of ground (60 units over 480 pixels).
-        scroller.scrollSpeed = 0.125f;
+        // The view moves twice as fast as the pointer (60 units of ground over 480 pixels), so that a
+        // drag's release falls off the pressed map and is no tap.
+        scroller.scrollSpeed = 0.25f;
         scroller.globalLight = Make("Light", null, new Vector3(0, 80, 0)).AddComponent<Light>();
         foreach (string part in new[] { "Ground", "Mountains", "Trees" })
             scroller.materials.Add(new Material { name = part });
@@ -86,7 +90,7 @@ public static class Scenes
 
     private static void GameScene()
     {
-        MakeCamera(new Vector3(0, 100, 0));
+        MakeCamera(gameCamera);
         GameObject ground = Make("Ground", null, new Vector3(0, -45.5f, 0));
         ground.tag = "Ground";
         ground.AddComponent<BoxCollider>().size = new Vector3(200, 10, 200);

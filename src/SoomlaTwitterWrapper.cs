@@ -133,8 +133,18 @@ public class SoomlaTwitterWrapper : MonoBehaviour {
 
     #region New Event handlers
 
+    /// <summary>
+    /// A finished social action (a status posted while already logged in) is reported to MainGame
+    /// as true.
+    /// </summary>
     private void onSocialActionFinished(Provider provider, SocialActionType actionType, string str) {
         Debug.LogError("************onSocialActionFinished Called*************");
+
+        if(MainGame.instance != null) {
+            MainGame.instance.TwitterPostStatus(true);
+        } else {
+            Debug.LogError("************MainGame.instance is NULL*************");
+        }
     }
 
     /// <summary>
@@ -151,7 +161,7 @@ public class SoomlaTwitterWrapper : MonoBehaviour {
     }
 
     /// <summary>
-    /// Success is reported to MainGame from the profile-updated event, not from
+    /// A login's profile update is reported to MainGame as true; a post is reported from
     /// onSocialActionFinished.
     /// </summary>
     private void onUserProfileUpdated(UserProfile profile) {

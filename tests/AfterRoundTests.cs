@@ -26,6 +26,10 @@ public class AfterRoundTests : Play
 
         Do("wait 8");
         Assert.DoesNotContain(MainGame.instance.units, u => u.UnitTeam == Team.Player2 && u.moveTweener != null);
+
+        Do("click RoundCompleteUI/Quit/Button");
+        Assert.Equal(0, PlayerPrefs.GetInt("numberOfDeaths"));
+        Assert.Empty(PlayGamesPlatform.Instance.Scores);
     }
 
     [Fact]
@@ -71,6 +75,8 @@ public class AfterRoundTests : Play
         StartMatch(device);
         PlayToEnd(playerWins: false);
         Assert.Equal("AI Wins", Text("RoundCompleteUI/YouWin/YouWinText"));
+        Assert.Equal("0", Text("RoundCompleteUI/HighScore/HighScoreText"));
+        Assert.Equal(0, PlayerPrefs.GetInt("HighScore"));
         Do("click RoundCompleteUI/Quit/Button");
         Assert.Equal("MainMenu", Engine.sceneName);
         Assert.Equal(1, GameDataManager.instance.numberOfDeaths);
@@ -90,6 +96,12 @@ public class AfterRoundTests : Play
         Assert.Equal("Tweet Successful!!!", Text("RoundCompleteUI/Twitter/Button"));
         Assert.True(SoomlaProfile.IsLoggedIn(Provider.TWITTER));
         Assert.StartsWith("Hey!!! Just won 0 rounds in CAPTURE...", SoomlaProfile.PostedStatuses.Last());
+
+        Do("click RoundCompleteUI/Quit/Button", "click Grassland", "wait 0.54");
+        PlayToEnd(playerWins: false);
+        Do("click RoundCompleteUI/Twitter/Button");
+        Assert.Equal("Tweet Successful!!!", Text("RoundCompleteUI/Twitter/Button"));
+        Assert.Equal(2, SoomlaProfile.PostedStatuses.Count);
     }
 
     [Fact]
@@ -125,6 +137,12 @@ public class AfterRoundTests : Play
         Assert.Equal(1, Everyplay.Metadata["score"]);
 
         StartMatch();
+        Assert.False(Everyplay.IsRecording());
+
+        StartMatch(record: true);
+        PlayToEnd(playerWins: true);
+        Assert.True(Everyplay.IsRecording());
+        Do("click RoundCompleteUI/Quit/Button");
         Assert.False(Everyplay.IsRecording());
     }
 }

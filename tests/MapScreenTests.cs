@@ -12,7 +12,8 @@ public class MapScreenTests : Play
         Start();
         Assert.Equal(Scenes.maps, MapScroller.instance.mapScrollItems.Select(m => m.GetComponent<SpriteRenderer>().sprite.name));
 
-        Do("drag 480 240 400 240", "wait 2");
+        Do("drag 400 240 344 240", "wait 2");
+        Assert.Equal("MainMenu", Engine.sceneName);
         Assert.Equal(10, Find("MainCamera").transform.position.x);
         Assert.Equal(new[] { "Desert ground", "Desert mountains", "Desert trees" }, MapScroller.instance.materials.Select(m => m.mainTexture.name));
         Assert.Equal(196 / 255f, MapScroller.instance.globalLight.color.g, 3);
@@ -41,7 +42,10 @@ public class MapScreenTests : Play
         Do("click Desert", "wait 1");
         Assert.Equal("MainMenu", Engine.sceneName);
 
-        Do("drag 480 240 400 240", "wait 1", "click Desert");
+        Do("drag 480 240 440 240", "wait 1", "click Desert", "wait 0.1");
+        Assert.Equal("MainMenu", Engine.sceneName);
+        Assert.True(Find("MainMenu/ProgressBar").activeSelf && Find("MainMenu/ProgressBarBG").activeSelf);
+        Do("wait 0.4");
         Assert.Equal("Desert", Engine.sceneName);
         Assert.Equal("Desert", MainGame.instance.mapToLoad);
     }
@@ -62,7 +66,7 @@ public class MapScreenTests : Play
     public void AWatchedAdClearsTheDeathsAndLoadsTheMap()
     {
         Start(prefs: "numberOfDeaths=2");
-        Do("click Grassland", "click WatchAdsButton");
+        Do("click Grassland", "click WatchAdsButton", "wait 0.5");
         Assert.Equal("Grassland", Engine.sceneName);
         Assert.Equal(0, GameDataManager.instance.numberOfDeaths);
         Assert.Equal(0, PlayerPrefs.GetInt("numberOfDeaths"));

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using com.amazon.device.iap.cpt;
+using GooglePlayGames;
 using Soomla.Profile;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,9 @@ public abstract class Play : IDisposable
         Engine.Reset();
         Everyplay.StopRecording();
         SoomlaProfile.Logout(Provider.TWITTER);
+        SoomlaProfile.PostedStatuses.Clear();
+        AGSLeaderboardsClient.Scores.Clear();
+        PlayGamesPlatform.Instance?.Scores.Clear();
         GooglePlayBilling.testPaid = false;
         AmazonIapV2Impl.testPaid = false;
         prefsFile = Path.GetTempFileName();
@@ -32,13 +36,13 @@ public abstract class Play : IDisposable
         Scenes.Boot();
     }
 
-    /// <summary>Starts and plays the first map until the bases are handed out.</summary>
+    /// <summary>Starts and plays the first map until the bases are handed out (the load takes half a second).</summary>
     protected void StartMatch(string device = "Generic Android", int seed = 1, string prefs = "", bool record = false)
     {
         Start(device, seed, prefs);
         if (record)
             Do("click MainMenu/RecordButton");
-        Do("click Grassland", "wait 0.04");
+        Do("click Grassland", "wait 0.54");
     }
 
     /// <summary>

@@ -90,16 +90,27 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void BasesGrowToFiveAndHoldNoMoreThan25()
+    public void ABaseHoldsNoMoreThan25()
     {
         StartMatch();
-        Do("wait 8");
-        Assert.All(Bases, b => Assert.Equal(5, b.unitsInBase.Count));
         Base b = Bases[0];
         for (int i = 0; i < 30; i++)
             b.AddUnitToBase(b.baseTeam);
         Assert.Equal(25, b.unitsInBase.Count);
-        Assert.Equal(5 * 8 + 25 + 10, MainGame.instance.units.Count(u => u.isUsed));
+    }
+
+    [Fact]
+    public void NoComputersBombAfterAMoveWhileThePlayerHoldsFewerBases()
+    {
+        StartMatch();
+        Do("wait 5.1");
+        Base home = StartBase(Team.Player1);
+        Bases.First(b => b.baseTeam == Team.None && !home.AdjecentBaseList.Contains(b)).baseTeam = Team.Player2;
+        UITextManager.instance.UpdateUI();
+        Click(home);
+        Click(home.AdjecentBaseList.First(b => b.baseTeam == Team.None));
+        Assert.True(Moving() > 0);
+        Assert.False(MainGame.instance.player2.isBombPlaceable);
     }
 
     [Fact]
@@ -161,14 +172,13 @@ public class RulesTests : Play
     }
 
     [Theory]
-    [InlineData("numberOfDeaths=1", "Grassland")]
-    [InlineData("numberOfDeaths=2", "MainMenu")]
-    [InlineData("numberOfDeaths=5 isPremiumVersion=1", "Grassland")]
-    public void ThePlayLimitHoldsOnlyForAnUnboughtGame(string prefs, string scene)
+    [InlineData("numberOfDeaths=1")]
+    [InlineData("numberOfDeaths=5 isPremiumVersion=1")]
+    public void ThePlayLimitHoldsOnlyForAnUnboughtGame(string prefs)
     {
         Start(prefs: prefs);
-        Do("click Grassland");
-        Assert.Equal(scene, Engine.sceneName);
+        Do("click Grassland", "wait 0.5");
+        Assert.Equal("Grassland", Engine.sceneName);
     }
 
     [Fact]

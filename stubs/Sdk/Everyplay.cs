@@ -1,5 +1,5 @@
 // Stand-in for the Everyplay recording SDK: keeps recording/paused state and metadata, raises
-// RecordingStarted/RecordingStopped as the state changes, and prints what would be shared.
+// RecordingStarted/RecordingStopped as the state changes, and prints a pause, a resume and what would be shared.
 using System;
 using System.Collections.Generic;
 
@@ -9,8 +9,6 @@ public static class Everyplay {
 
 	static bool recording;
 	static bool paused;
-
-	static bool disableSingleCoreDevices;
 
 	// The metadata last given to SetMetadata.
 	public static Dictionary<string, object> Metadata { get; private set; } = new Dictionary<string, object>();
@@ -23,7 +21,6 @@ public static class Everyplay {
 	public static event Action<int, float> UploadDidProgress;
 
 	public static void SetDisableSingleCoreDevices(bool disable) {
-		disableSingleCoreDevices = disable;
 	}
 
 	public static bool IsRecordingSupported() {
@@ -53,11 +50,15 @@ public static class Everyplay {
 	}
 
 	public static void PauseRecording() {
-		if (recording) paused = true;
+		if (!recording) return;
+		paused = true;
+		Console.WriteLine("Everyplay recording paused");
 	}
 
 	public static void ResumeRecording() {
-		if (recording) paused = false;
+		if (!recording) return;
+		paused = false;
+		Console.WriteLine("Everyplay recording resumed");
 	}
 
 	public static void SetMetadata(Dictionary<string, object> metadata) {

@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plugin: Activate makes the platform Social.Active; the local
-// user signs in, and the best score per leaderboard is kept in Scores and printed by the UI.
+// user signs in, a reported score is printed, and the best score per leaderboard is kept in Scores and
+// printed by the UI.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -61,6 +62,7 @@ namespace GooglePlayGames {
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback) {
+			Console.WriteLine("Play Games score reported to " + board + ": " + score);
 			long best;
 			if (!Scores.TryGetValue(board, out best) || score > best) {
 				Scores[board] = score;

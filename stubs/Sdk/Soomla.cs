@@ -1,4 +1,4 @@
-// Stand-in for the Soomla Profile SDK (Twitter): keeps who is logged in and the posted statuses,
+// Stand-in for the Soomla Profile SDK (Twitter): keeps who is logged in and prints and keeps the posted statuses,
 // and raises ProfileEvents in order: login started, profile updated, login finished; logout started, finished.
 using System;
 using System.Collections.Generic;
@@ -12,7 +12,6 @@ namespace Soomla.Profile {
 	public enum SocialActionType { UPDATE_STATUS }
 
 	public class UserProfile {
-		public Provider Provider;
 	}
 
 	public static class ProfileEvents {
@@ -53,7 +52,7 @@ namespace Soomla.Profile {
 		public static void Login(Provider provider) {
 			ProfileEvents.LoginStarted(provider, string.Empty);
 			loggedIn.Add(provider);
-			UserProfile profile = new UserProfile { Provider = provider };
+			UserProfile profile = new UserProfile();
 			ProfileEvents.UserProfileUpdated(profile);
 			ProfileEvents.LoginFinished(profile, string.Empty);
 		}
@@ -66,6 +65,7 @@ namespace Soomla.Profile {
 
 		public static void UpdateStatus(Provider provider, string status, string payload) {
 			PostedStatuses.Add(status);
+			Console.WriteLine("Twitter status posted: " + status.Replace("\n", " "));
 			ProfileEvents.SocialActionFinished(provider, SocialActionType.UPDATE_STATUS, payload);
 		}
 	}

@@ -19,16 +19,14 @@ namespace UnityEngine
 
     public sealed class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
 
         internal override void GetBounds(out Vector3 min, out Vector3 max)
         {
             Vector3 scale = transform.localScale;
-            Vector3 middle = transform.position + new Vector3(center.x * scale.x, center.y * scale.y, center.z * scale.z);
             Vector3 half = new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), Math.Abs(size.z * scale.z)) / 2;
-            min = middle - half;
-            max = middle + half;
+            min = transform.position - half;
+            max = transform.position + half;
         }
     }
 

@@ -78,7 +78,8 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
     }
 
-    /// <summary>Loads happen at the end of the frame: every object not kept is destroyed, then the scene is built.</summary>
+    /// <summary>Loads happen at the end of the frame, LoadLevelAsync's some frames later: every object not kept is
+    /// destroyed, then the scene is built.</summary>
     public static class Application
     {
         public static void LoadLevel(string name) { Engine.Load(name, null); }
