@@ -35,8 +35,8 @@ public class AI : Player {
     }
 
     public void SetAIState(AIPlayState newState) {
-        // Repeating the current state does nothing, so a second Start does not schedule a second
-        // repeating call. Pause and Resume only record the state and do not stop the calls.
+        // Repeating the current state does nothing, and a new Start cancels the repeating call
+        // before scheduling it again. Pause and Resume only record the state and do not stop the calls.
         if(newState != playState) {
             if(newState == AIPlayState.Start) {
                 InitAI();
@@ -57,6 +57,7 @@ public class AI : Player {
     }
 
     private void StartPlaying() {
+        CancelInvoke("AISelectBase");
         InvokeRepeating("AISelectBase", 5f, 2f);
     }
 

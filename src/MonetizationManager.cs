@@ -63,8 +63,8 @@ public class MonetizationManager : MonoBehaviour {
         // an earlier tween finished.
         overlay.transform.localScale = new Vector3(overlay.transform.localScale.x, overlayScaleYLimits.x, overlay.transform.localScale.z);
         playsLeftTM.gameObject.transform.localPosition = new Vector3(playsLeftTM.gameObject.transform.localPosition.x, playsLeftTMYLimits.x, playsLeftTM.gameObject.transform.localPosition.z);
-        watchAdButton.gameObject.transform.localPosition = new Vector3(watchAdButton.gameObject.transform.position.x, watchAdButtonYLimits.x, watchAdButton.gameObject.transform.localPosition.z);
-        buyGameButton.gameObject.transform.localPosition = new Vector3(buyGameButton.gameObject.transform.position.x, buyGameButtonYLimits.x, buyGameButton.gameObject.transform.localPosition.z);
+        watchAdButton.gameObject.transform.localPosition = new Vector3(watchAdButton.gameObject.transform.localPosition.x, watchAdButtonYLimits.x, watchAdButton.gameObject.transform.localPosition.z);
+        buyGameButton.gameObject.transform.localPosition = new Vector3(buyGameButton.gameObject.transform.localPosition.x, buyGameButtonYLimits.x, buyGameButton.gameObject.transform.localPosition.z);
         nevermindButton.gameObject.transform.localPosition = new Vector3(nevermindButton.gameObject.transform.localPosition.x, nevermindButtonYLimits.x, nevermindButton.gameObject.transform.localPosition.z);
 
 

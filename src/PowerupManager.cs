@@ -211,11 +211,17 @@ public class PowerupManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Only bombPowerupCount is changed and written under the given key, whichever powerup name is
-    /// passed, and the bomb label shows the result.
+    /// The computer's key lowers aiBombPowerupCount; any other name lowers bombPowerupCount, which
+    /// is written under that key and shown on the bomb label.
     /// </summary>
     public void ReducePowerUP(string powerUpName, int reduceBy)
     {
+		if (powerUpName == "aiPowerup-Bomb")
+		{
+			aiBombPowerupCount = aiBombPowerupCount - reduceBy;
+			PlayerPrefs.SetInt(powerUpName, aiBombPowerupCount);
+			return;
+		}
 		if (bombPowerupCount > 0)
 		{
 			bombPowerupCount = bombPowerupCount - reduceBy;
@@ -233,10 +239,10 @@ public class PowerupManager : MonoBehaviour
 	{
 
 
-		// Kills any shake still running so two shakes do not stack on the camera.
+		// Completes any shake still running, putting the camera back, so two shakes do not stack.
 		if (camerShake != null)
 		{
-			camerShake.Kill(false);
+			camerShake.Kill(true);
 		}
 		camerShake = Camera.main.transform.DOShakePosition(0.5f, 1.0f, 500, 1.0f, false);
 
@@ -253,7 +259,12 @@ public class PowerupManager : MonoBehaviour
 					affectedGoColliders[i].gameObject.GetComponent<LookAt>().enabled = false;
 					affectedGoColliders[i].gameObject.GetComponent<Unit>().moveTweener.Kill(false);
 
-					Rigidbody rgb = affectedGoColliders[i].gameObject.AddComponent<Rigidbody>();
+					// A unit that an earlier bomb threw keeps the Rigidbody it was given.
+					Rigidbody rgb = affectedGoColliders[i].gameObject.GetComponent<Rigidbody>();
+					if (rgb == null)
+					{
+						rgb = affectedGoColliders[i].gameObject.AddComponent<Rigidbody>();
+					}
 					AddForceToUnit(rgb);
 					// When the last unit of a base is thrown, that base is unlocked.
 					if (affectedGoColliders[i].GetComponent<Unit>().iAmLastUnit)

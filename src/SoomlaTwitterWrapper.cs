@@ -82,6 +82,9 @@ public class SoomlaTwitterWrapper : MonoBehaviour {
 
     public void onLoginFailed(Provider provider, string str, string str2) {
         Debug.Log("OnLoginFailed");
+
+        // Cleared so a later login does not post the text of the failed one.
+        tweetText = string.Empty;
     }
 
     public void onLogoutStarted(Provider provider) {
@@ -161,17 +164,11 @@ public class SoomlaTwitterWrapper : MonoBehaviour {
     }
 
     /// <summary>
-    /// A login's profile update is reported to MainGame as true; a post is reported from
-    /// onSocialActionFinished.
+    /// A login's profile update posts nothing, so nothing is reported to MainGame; a post is
+    /// reported from onSocialActionFinished.
     /// </summary>
     private void onUserProfileUpdated(UserProfile profile) {
         Debug.LogError("************onUserProfileUpdated Called*************");
-
-        if(MainGame.instance != null) {
-            MainGame.instance.TwitterPostStatus(true);
-        } else {
-            Debug.LogError("************MainGame.instance is NULL*************");
-        }
     }
     #endregion
 }

@@ -138,7 +138,7 @@ public class UIAnimation : MonoBehaviour
         {
             // With no Next button after a loss, Quit is centred at x=0; hiding it puts it back at
             // -15.
-            quit.transform.localPosition = new Vector3(0, quit.transform.position.y, quit.transform.position.z);
+            quit.transform.localPosition = new Vector3(0, quit.transform.localPosition.y, quit.transform.localPosition.z);
             quit.SetActive(true);
             twitter.SetActive(true);
             // Recording ends on a loss, so the share button then has a finished clip.
@@ -165,7 +165,7 @@ public class UIAnimation : MonoBehaviour
 
         nextRound.SetActive(false);
         quit.SetActive(false);
-        quit.transform.localPosition = new Vector3(-15, quit.transform.position.y, quit.transform.position.z);
+        quit.transform.localPosition = new Vector3(-15, quit.transform.localPosition.y, quit.transform.localPosition.z);
 
         pauseUI.SetActive(false);
 
@@ -194,7 +194,7 @@ public class UIAnimation : MonoBehaviour
 
         nextRound.SetActive(false);
         quit.SetActive(false);
-        quit.transform.localPosition = new Vector3(-15, quit.transform.position.y, quit.transform.position.z);
+        quit.transform.localPosition = new Vector3(-15, quit.transform.localPosition.y, quit.transform.localPosition.z);
 
         pauseUI.SetActive(false);
 

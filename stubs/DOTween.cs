@@ -64,11 +64,15 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        /// <summary>Stops the tween where it is (every caller passes complete false). A null tween is left alone.</summary>
+        /// <summary>Stops the tween; with complete it first jumps to its end. A null tween is left alone.</summary>
         public static void Kill(this Tweener t, bool complete)
         {
-            if (t != null)
-                DOTween.tweens.Remove(t);
+            if (t == null || !DOTween.tweens.Remove(t) || !complete)
+                return;
+            if (t.apply == null)
+                t.apply = t.begin();
+            t.apply(1);
+            t.onComplete?.Invoke();
         }
     }
 

@@ -99,6 +99,9 @@ public class AfterRoundTests : Play
 
         Do("click RoundCompleteUI/Quit/Button", "click Grassland", "wait 0.54");
         PlayToEnd(playerWins: false);
+        SoomlaProfile.Logout(Provider.TWITTER);
+        SoomlaProfile.Login(Provider.TWITTER);
+        Assert.NotEqual("Tweet Successful!!!", Text("RoundCompleteUI/Twitter/Button"));
         Do("click RoundCompleteUI/Twitter/Button");
         Assert.Equal("Tweet Successful!!!", Text("RoundCompleteUI/Twitter/Button"));
         Assert.Equal(2, SoomlaProfile.PostedStatuses.Count);

@@ -83,6 +83,7 @@ public class MatchTests : Play
 
         Do("wait 1.1");
         Assert.True(bomb.transform.Find("Explosion").gameObject.activeSelf);
+        Assert.Equal("5", MainGame.instance.bombText.text);
         Assert.NotEqual(new Vector3(0, 100, 0), Find("MainCamera").transform.position);
         Unit[] thrown = MainGame.instance.units.Where(u => u.GetComponent<Rigidbody>() != null).ToArray();
         Assert.NotEmpty(thrown);
@@ -108,6 +109,16 @@ public class MatchTests : Play
         Assert.True(bomb.transform.Find("Explosion").gameObject.activeSelf);
         Do("drag 440 280 400 240");
         Assert.Equal(new Vector3(10, -39, 10), bomb.transform.position);
+    }
+
+    [Fact]
+    public void TwoBombsAtOnceThrowTheSameUnitsAndTheCameraSettles()
+    {
+        SendFirstMove(1);
+        Do("wait 3", "click UI/BombButton", "drag 440 280 400 240", "click UI/BombButton", "drag 440 280 400 240", "wait 1.05");
+        Assert.NotEmpty(MainGame.instance.units.Where(u => u.GetComponent<Rigidbody>() != null));
+        Do("wait 0.5");
+        Assert.Equal(new Vector3(0, 100, 0), Find("MainCamera").transform.position);
     }
 
     [Fact]

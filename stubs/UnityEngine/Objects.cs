@@ -85,8 +85,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        /// <summary>As in the engine, a second Rigidbody is refused: null is returned.</summary>
         public T AddComponent<T>() where T : Component, new()
         {
+            if (typeof(T) == typeof(Rigidbody) && GetComponent<Rigidbody>() != null)
+                return null;
             T c = new T();
             Attach(c);
             Engine.Added(c);
