@@ -72,7 +72,6 @@ namespace DG.Tweening
             if (t.apply == null)
                 t.apply = t.begin();
             t.apply(1);
-            t.onComplete?.Invoke();
         }
     }
 
