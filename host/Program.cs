@@ -123,7 +123,7 @@ public static class Program
                 screen.AppendFormat("{0} {1} at {2}, {3} {4}\n", part.name == "Explosion" ? "bomb" : "drop", go.name, go.transform.position, part.name, part.gameObject.activeSelf ? "on" : "off");
             }
             foreach (IGrouping<string, Unit> units in MainGame.instance.units.Where(u => u.moveTweener != null || u.GetComponent<Rigidbody>() != null)
-                .GroupBy(u => u.GetComponent<Rigidbody>() != null ? "thrown: {0} " + u.UnitTeam : "moving: {0} " + u.UnitTeam + " to " + u.isNewBase.name))
+                .GroupBy(u => u.GetComponent<Rigidbody>() != null ? "thrown: {0} " + u.UnitTeam : "moving: {0} " + u.UnitTeam + " to " + u.newBase.name))
                 screen.AppendFormat(units.Key + "\n", units.Count());
             if (Camera.main.transform.position != Scenes.gameCamera)
                 screen.AppendFormat("camera at {0}\n", Camera.main.transform.position);

@@ -73,29 +73,29 @@ public class AI : Player {
         foreach(Base aBase in aiBases) {
             // Counts Player1 neighbours. A base with more than 4 falls into no list and is never
             // chosen.
-            int adjAI = GetAdjecentBaseCount(aBase);
+            int adjPlayer1 = GetAdjecentBaseCount(aBase);
 
-            if(adjAI == 4) {
+            if(adjPlayer1 == 4) {
                 fourAdjBase.Add(aBase);
                 continue;
             }
 
-            if(adjAI == 3) {
+            if(adjPlayer1 == 3) {
                 threeAdjBase.Add(aBase);
                 continue;
             }
 
-            if(adjAI == 2) {
+            if(adjPlayer1 == 2) {
                 twoAdjBase.Add(aBase);
                 continue;
             }
 
-            if(adjAI == 1) {
+            if(adjPlayer1 == 1) {
                 oneAdjBase.Add(aBase);
                 continue;
             }
 
-            if(adjAI == 0) {
+            if(adjPlayer1 == 0) {
                 zeroAdjBase.Add(aBase);
                 continue;
             }

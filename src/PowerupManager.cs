@@ -269,7 +269,7 @@ public class PowerupManager : MonoBehaviour
 					// When the last unit of a base is thrown, that base is unlocked.
 					if (affectedGoColliders[i].GetComponent<Unit>().iAmLastUnit)
 					{
-						affectedGoColliders[i].GetComponent<Unit>().isNewBase.UnlockBase();
+						affectedGoColliders[i].GetComponent<Unit>().newBase.UnlockBase();
 					}
 				}
 			}
@@ -409,7 +409,7 @@ public class PowerupManager : MonoBehaviour
 	/// </summary>
 	public void AddUnits(Team mTeam, GameObject newBase, GameObject powerupPos)
 	{
-		bool isJoytick = false;
+		bool isLastUnit = false;
 		for (int i = 0; i < 5; i++)
 		{
 			Unit tempUnit = MainGame.instance.GetUnusedUnit();
@@ -419,9 +419,9 @@ public class PowerupManager : MonoBehaviour
 			tempUnit.gameObject.transform.position = powerupPos.transform.position;
 			if (i >= 4)
 			{
-				isJoytick = true;
+				isLastUnit = true;
 			}
-			tempUnit.MoveToNewBase(powerupPos, newBase, i * 0.1f, isJoytick);
+			tempUnit.MoveToNewBase(powerupPos, newBase, i * 0.1f, isLastUnit);
 		}
 	}
 }

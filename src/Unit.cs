@@ -11,7 +11,7 @@ public class Unit : MonoBehaviour
     public bool isUsed;
     public Team UnitTeam = Team.None;
     public Base unitBase;
-    public Base isNewBase;
+    public Base newBase;
     public bool iAmLastUnit;
     public Tweener moveTweener;
 
@@ -54,7 +54,7 @@ public class Unit : MonoBehaviour
     /// </summary>
     public void MoveToNewBase(GameObject from, GameObject to, float delay, bool isLast)
     {
-        isNewBase = to.GetComponent<Base>();
+        newBase = to.GetComponent<Base>();
         iAmLastUnit = isLast;
         lookAt.target = to.transform;
         moveTweener = transform.DOMove(to.transform.position, Vector3.Distance(from.transform.position, to.transform.position) / speed).SetDelay(delay);
@@ -73,15 +73,15 @@ public class Unit : MonoBehaviour
         if (other.gameObject.tag == "AddUnits")
         {
             other.enabled = false;
-            PowerupManager.instance.AddUnits(UnitTeam, isNewBase.gameObject, other.gameObject);
+            PowerupManager.instance.AddUnits(UnitTeam, newBase.gameObject, other.gameObject);
         }
         else if (other.gameObject.name.StartsWith("Speed"))
         {
             other.enabled = false;
             moveTweener.Kill(false);
-            moveTweener = transform.DOMove(isNewBase.transform.position, Vector3.Distance(transform.position, isNewBase.transform.position) / (speed * 2));
+            moveTweener = transform.DOMove(newBase.transform.position, Vector3.Distance(transform.position, newBase.transform.position) / (speed * 2));
         }
-        else if (other.gameObject == isNewBase.gameObject)
+        else if (other.gameObject == newBase.gameObject)
         {
             Base oldBase = unitBase;
             moveTweener.Kill(false);
@@ -91,8 +91,8 @@ public class Unit : MonoBehaviour
             // The last unit of a transfer frees the target that Base.MoveUnits locked.
             if (iAmLastUnit)
             {
-                isNewBase.UnlockBase();
-                MainGame.instance.FireAddUnitsPowerup(oldBase, isNewBase);
+                newBase.UnlockBase();
+                MainGame.instance.FireAddUnitsPowerup(oldBase, newBase);
             }
         }
     }
@@ -110,7 +110,7 @@ public class Unit : MonoBehaviour
         }
         if (moveTweener != null && iAmLastUnit)
         {
-            isNewBase.UnlockBase();
+            newBase.UnlockBase();
         }
         isUsed = false;
         moveTweener.Kill(false);

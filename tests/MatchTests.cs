@@ -154,7 +154,7 @@ public class MatchTests : Play
         Unit rider = target.unitsInBase.First(u => u.UnitTeam == Team.Player1);
         rider.MoveToNewBase(target.gameObject, next.gameObject, 0, false);
         Do("wait 0.6");
-        Assert.Equal(6, MainGame.instance.units.Count(u => u.isNewBase == next && u.moveTweener != null && u.UnitTeam == Team.Player1));
+        Assert.Equal(6, MainGame.instance.units.Count(u => u.newBase == next && u.moveTweener != null && u.UnitTeam == Team.Player1));
         Do("wait 2");
         Assert.Equal(7, Units(next, Team.Player1));
         Assert.Equal(0, Units(next, Team.None));
