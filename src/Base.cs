@@ -113,10 +113,10 @@ public class Base : MonoBehaviour {
 
     public void MoveUnits(Base newBase) {
         // A target accepts one transfer at a time. It stays locked until UnlockBase is called.
-        if(newBase.GetComponent<Base>().GetBaseLockStatus()) {
+        if(newBase.GetBaseLockStatus()) {
             return;
         }
-        newBase.GetComponent<Base>().LockBase();
+        newBase.LockBase();
 
         int unitCount = selectedUnits.Count;
 
@@ -171,11 +171,11 @@ public class Base : MonoBehaviour {
         List<Unit> units_None = unitsInBase.FindAll(mUnit => mUnit.UnitTeam == Team.None);
 
         if(units_None.Count != 0) {
-            RemoveUnitFromBase(unitsInBase[unitsInBase.IndexOf(units_None[0])]);
+            RemoveUnitFromBase(units_None[0]);
         } else {
             if(unitThatReachedBase.UnitTeam == Team.Player1) {
                 if(units_PL2.Count > 0) {
-                    RemoveUnitFromBase(unitsInBase[unitsInBase.IndexOf(units_PL2[0])]);
+                    RemoveUnitFromBase(units_PL2[0]);
                 }
 
                 AddUnitToBase(Team.Player1);
@@ -183,7 +183,7 @@ public class Base : MonoBehaviour {
 
             if(unitThatReachedBase.UnitTeam == Team.Player2) {
                 if(units_PL1.Count > 0) {
-                    RemoveUnitFromBase(unitsInBase[unitsInBase.IndexOf(units_PL1[0])]);
+                    RemoveUnitFromBase(units_PL1[0]);
                 }
 
                 AddUnitToBase(Team.Player2);

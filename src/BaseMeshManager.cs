@@ -49,7 +49,7 @@ public class BaseMeshManager : MonoBehaviour {
     private void ChangeMesh(int indexToActivate) {
         for(int i = 0; i < baseMeshes.Count; i++) {
             // Exactly one renderer is enabled; an index past the list leaves all of them off.
-            baseMeshes[i].enabled = (i == indexToActivate) ? true : false;
+            baseMeshes[i].enabled = i == indexToActivate;
         }
     }
 }

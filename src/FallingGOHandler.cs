@@ -49,6 +49,6 @@ public class FallingGOHandler : MonoBehaviour
         parachute.SetActive(false);
         // Assumes ActivatePhysicsComponents ran first, since myTweener is set there.
         myTweener.Kill(false);
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        transform.rotation = Quaternion.Euler(Vector3.zero);
     }
 }

@@ -251,26 +251,24 @@ public class PowerupManager : MonoBehaviour
 		Collider[] affectedGoColliders = Physics.OverlapSphere(thisBomb.transform.position, 10.0f);
 		for (int i = 0; i < affectedGoColliders.Length; i++)
 		{
+			if (affectedGoColliders[i].gameObject.tag == "Unit")
 			{
-				if (affectedGoColliders[i].gameObject.tag == "Unit")
-				{
-					// LookAt and the movement tween are stopped first so they do not fight the
-					// physics that takes over.
-					affectedGoColliders[i].gameObject.GetComponent<LookAt>().enabled = false;
-					affectedGoColliders[i].gameObject.GetComponent<Unit>().moveTweener.Kill(false);
+				// LookAt and the movement tween are stopped first so they do not fight the
+				// physics that takes over.
+				affectedGoColliders[i].gameObject.GetComponent<LookAt>().enabled = false;
+				affectedGoColliders[i].gameObject.GetComponent<Unit>().moveTweener.Kill(false);
 
-					// A unit that an earlier bomb threw keeps the Rigidbody it was given.
-					Rigidbody rgb = affectedGoColliders[i].gameObject.GetComponent<Rigidbody>();
-					if (rgb == null)
-					{
-						rgb = affectedGoColliders[i].gameObject.AddComponent<Rigidbody>();
-					}
-					AddForceToUnit(rgb);
-					// When the last unit of a base is thrown, that base is unlocked.
-					if (affectedGoColliders[i].GetComponent<Unit>().iAmLastUnit)
-					{
-						affectedGoColliders[i].GetComponent<Unit>().newBase.UnlockBase();
-					}
+				// A unit that an earlier bomb threw keeps the Rigidbody it was given.
+				Rigidbody rgb = affectedGoColliders[i].gameObject.GetComponent<Rigidbody>();
+				if (rgb == null)
+				{
+					rgb = affectedGoColliders[i].gameObject.AddComponent<Rigidbody>();
+				}
+				AddForceToUnit(rgb);
+				// When the last unit of a transfer is thrown, its target base is unlocked.
+				if (affectedGoColliders[i].GetComponent<Unit>().iAmLastUnit)
+				{
+					affectedGoColliders[i].GetComponent<Unit>().newBase.UnlockBase();
 				}
 			}
 		}

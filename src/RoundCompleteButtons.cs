@@ -17,7 +17,7 @@ public class RoundCompleteButtons : MonoBehaviour
         myCollider.enabled = true;
         if (this.gameObject.transform.parent.name == "Twitter")
         {
-            twitterText = this.gameObject.gameObject.GetComponent<TextMesh>();
+            twitterText = this.gameObject.GetComponent<TextMesh>();
         }
     }
 

@@ -45,8 +45,8 @@ public class UIAnimation : MonoBehaviour
     /// </summary>
     private Vector2 overlayAlphaLimits = new Vector2(0, 0.8f);
     /// <summary>
-    /// The x value is the shown position and the y value is the hidden position; 504 uses -15 and
-    /// -50 for the green house.
+    /// The x value is the shown position and the y value is the hidden position; for the green house,
+    /// -15 and -50.
     /// </summary>
     private Vector2 greenHouseXLimits = new Vector2(-15, -50);
     private Vector2 redHouseXLimits = new Vector2(15, 50);
