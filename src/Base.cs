@@ -112,8 +112,12 @@ public class Base : MonoBehaviour {
     }
 
     public void MoveUnits(Base newBase) {
-        // A target accepts one transfer at a time. It stays locked until UnlockBase is called.
-        if(newBase.GetBaseLockStatus()) {
+        // Only the selected units still in this base and not on their way are sent.
+        selectedUnits.RemoveAll(mUnit => !unitsInBase.Contains(mUnit) || mUnit.moveTweener != null);
+
+        // A target accepts one transfer at a time, and none that would send no unit (it holds 25, or
+        // nothing is left selected). It stays locked until UnlockBase is called.
+        if(newBase.GetBaseLockStatus() || newBase.unitsInBase.Count >= 25 || !HasSelectedUnits()) {
             return;
         }
         newBase.LockBase();

@@ -65,6 +65,36 @@ public class RulesTests : Play
     }
 
     [Fact]
+    public void NoTransferIntoAFullBaseNorOfASelectedUnitHandedToAnotherBase()
+    {
+        StartMatch();
+        Do("wait 5.1");
+        Base home = StartBase(Team.Player1);
+        Base away = StartBase(Team.Player2);
+        Base full = home.AdjecentBaseList.First(b => b.baseTeam == Team.None);
+        for (int i = 0; i < 25; i++)
+            full.AddUnitToBase(Team.None);
+        home.SelectUnits();
+        home.MoveUnits(full);
+        Assert.Equal(0, Moving());
+        Assert.False(full.GetBaseLockStatus());
+
+        Unit handed = home.unitsInBase[0];
+        home.RemoveUnitFromBase(handed);
+        handed.isUsed = true;
+        handed.UnitTeam = Team.Player2;
+        away.AddUnitToBase(handed);
+        away.SelectUnits();
+        away.SelectUnits();
+        Base awayTarget = away.AdjecentBaseList.Last();
+        away.MoveUnits(awayTarget);
+        home.MoveUnits(home.AdjecentBaseList.First(b => b != full && b != awayTarget));
+        Assert.Equal(awayTarget, handed.newBase);
+        Do("wait 2.5");
+        Assert.False(awayTarget.GetBaseLockStatus());
+    }
+
+    [Fact]
     public void AnArrivalCancelsANeutralUnitFirstThenAnOpposingOneAndTakesACost15BaseAt15()
     {
         StartMatch();
